@@ -41,6 +41,8 @@ public class Game_Controller : MonoBehaviour
 	public void Start() {
 		Firebase.Analytics.FirebaseAnalytics.LogEvent ("start_new_game");
 		audioSource.loop = false; //one time play
+		circle.GetComponent<Circle_Controller> ().setInitColor (); //first colors of the circle
+		highScoreLabel.GetComponent<Text> ().text = "" + PlayerPrefs.GetInt ("highscore"); //saved highscore
 
 		//interstitial
 		string adsUnitStringInterstitial = "YOUR_INTERSTITIAL_AD_UNIT_ID";
