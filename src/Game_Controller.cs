@@ -295,7 +295,7 @@ public class Game_Controller : MonoBehaviour
 		// rises.
 		marble.GetComponent<Marble_Controller> ().setTimeForAnimation (timeForAnimation);
 		//start
-		StartCoroutine(	marble.GetComponent<Marble_Controller> ().startMovemenet ());
+		StartCoroutine(	marble.GetComponent<Marble_Controller> ().startMovement ());
 
 		//proper scale
 		float marbleScaleX = 1.0f / marble.GetComponent<SpriteRenderer> ().bounds.size.x * circle.GetComponent<SpriteRenderer> ().bounds.size.x;

@@ -31,7 +31,7 @@ public class Marble_Controller : MonoBehaviour
 		isMoving = false;
 	}
 
-	public IEnumerator startMovemenet() {
+	public IEnumerator startMovement() {
 		//the init position is set after the start, so it is read from the next frame on
 		yield return null;
 		float elapsedTime = 0.0f;
