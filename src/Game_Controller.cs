@@ -49,8 +49,8 @@ public class Game_Controller : MonoBehaviour
 		interstitial = new InterstitialAd (adsUnitStringInterstitial);
 		interstitial.LoadAd (new AdRequest.Builder ().Build ());
 
-		// The first interstitial is due after 3 to 7 finished games, since the upper bound of an
-		// int Random.Range is excluded.
+		// The first interstitial is due after 4 to 8 finished games (game 3 to 7, counted from 0),
+		// since the upper bound of an int Random.Range is excluded.
 		nextInterstitialAt = UnityEngine.Random.Range (3, 8);
 	}
 
@@ -229,7 +229,7 @@ public class Game_Controller : MonoBehaviour
 		makeScoredSound ();
 		updateScoreLabel ();
 		// Each point makes the cycle 2.5% shorter, 5.0 then 4.875 then about 4.753, and it stops
-		// at 2 seconds after about 28 points.
+		// at 2 seconds after 37 points.
 		timeForAnimation = timeForAnimation * 0.975f;
 		if (timeForAnimation < 2.0f) {
 			timeForAnimation = 2.0f;
